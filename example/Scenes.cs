@@ -151,7 +151,7 @@ public static class Scenes
     static Pioggia Pioggia()
     {
         var pioggia = Oggetto("Pioggia", 0, 0, null, typeof(ParticleSystem), typeof(Rigidbody2D), typeof(AudioSource), typeof(Pioggia));
-        Cerchio(pioggia, 3, true);
+        Cerchio(pioggia, 4, true);
         Oggetto("Nuvola", 0, 0, pioggia, typeof(SpriteRenderer));
         return pioggia.GetComponent<Pioggia>();
     }

@@ -56,7 +56,8 @@ public class Player : MonoBehaviour
 
             Vector3 lerpPos = mousePos;
 
-            float originalTargetDistance = Vector3.Distance(lerpPos, transform.position);
+            // Never zero: standing on the target would divide 0 by 0 below and make the position NaN.
+            float originalTargetDistance = Mathf.Max(Vector3.Distance(lerpPos, transform.position), float.Epsilon);
             float projectedSpeed = speed;
             // Beyond slownessDistance it moves speed·dt per step: 10 × 0.02 = 0.2 units. Closer
             // in, the fraction is fixed, so a 0.5-unit gap closes 2% per step and eases in.

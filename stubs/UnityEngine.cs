@@ -167,7 +167,8 @@ namespace UnityEngine
 
         public static void Load(string name) => Load(scenes.FindIndex(s => s.name == name));
 
-        // Drops every object but those kept by DontDestroyOnLoad, then builds the scene.
+        // Drops every object but those kept by DontDestroyOnLoad, then builds the scene and wakes
+        // it, so that a click never comes before its scripts have started.
         public static void Load(int buildIndex)
         {
             Drop(g => !Root(g).kept);
@@ -175,6 +176,7 @@ namespace UnityEngine
             active = buildIndex;
             toLoad = -1;
             scenes[buildIndex].build();
+            Wake();
         }
 
         // Takes the object and its children out of the scene, to be used by Instantiate.
@@ -202,18 +204,7 @@ namespace UnityEngine
         // One frame at 60 frames a second.
         public static void Frame()
         {
-            foreach (var b in Behaviours())
-                if (!b.awake && b.gameObject.activeInHierarchy)
-                {
-                    b.awake = true;
-                    Send(b, "Awake");
-                }
-            foreach (var b in Behaviours())
-                if (!b.started && b.gameObject.activeInHierarchy)
-                {
-                    b.started = true;
-                    Send(b, "Start");
-                }
+            Wake();
             for (; fixedTime <= time; fixedTime += Time.fixedDeltaTime)
             {
                 Time.time = (float)fixedTime;
@@ -233,6 +224,23 @@ namespace UnityEngine
             if (toLoad >= 0)
                 Load(toLoad);
             time += 1 / 60.0;
+        }
+
+        // Awake for each script not yet awake on an active object, then Start.
+        private static void Wake()
+        {
+            foreach (var b in Behaviours())
+                if (!b.awake && b.gameObject.activeInHierarchy)
+                {
+                    b.awake = true;
+                    Send(b, "Awake");
+                }
+            foreach (var b in Behaviours())
+                if (!b.started && b.gameObject.activeInHierarchy)
+                {
+                    b.started = true;
+                    Send(b, "Start");
+                }
         }
 
         private static List<MonoBehaviour> Behaviours() => Active().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();

@@ -92,6 +92,7 @@ namespace UnityEngine
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Abs(float f) => Math.Abs(f);
         public static float Min(float a, float b) => a < b ? a : b;
+        public static float Max(float a, float b) => a > b ? a : b;
 
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 
