@@ -46,12 +46,14 @@ static string Stato()
     var fuoco = Object.FindObjectOfType<Fuoco>();
     if (fuoco)
         stato += $" fire={fuoco.vita:0.0}";
-    if (GameObject.Find("Colore"))
-        stato += $" bar={GameObject.Find("Colore").transform.localScale.x:0.0}";
+    var colore = GameObject.Find("Colore");
+    if (colore)
+        stato += $" bar={colore.transform.localScale.x:0.0}";
     if (GameObject.Find("Warning"))
         stato += " WARNING";
-    if (Testo("CountdownTimer") != null)
-        stato += $" timer={Testo("CountdownTimer")} best={Testo("HighScoreLabel")}";
+    var timer = Testo("CountdownTimer");
+    if (timer != null)
+        stato += $" timer={timer} best={Testo("HighScoreLabel")}";
     if (GameObject.Find("GameOverUI"))
         stato += " GAME-OVER";
     var player = Object.FindObjectOfType<Player>();
