@@ -35,7 +35,9 @@ namespace UnityEngine
         private static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
         internal static HashSet<(CircleCollider2D, CircleCollider2D)> touching = new HashSet<(CircleCollider2D, CircleCollider2D)>();
 
-        public static void IgnoreLayerCollision(int layer1, int layer2) => ignoredLayers.Add((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
+        public static void IgnoreLayerCollision(int layer1, int layer2) => ignoredLayers.Add(LayerPair(layer1, layer2));
+
+        private static (int, int) LayerPair(int layer1, int layer2) => (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
 
         // Enabled colliders on active objects.
         private static List<CircleCollider2D> Colliders() =>
@@ -75,8 +77,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     CircleCollider2D a = colliders[i], b = colliders[j];
-                    int la = a.gameObject.layer, lb = b.gameObject.layer;
-                    if ((a.isTrigger || b.isTrigger) && !ignoredLayers.Contains((Math.Min(la, lb), Math.Max(la, lb)))
+                    if ((a.isTrigger || b.isTrigger) && !ignoredLayers.Contains(LayerPair(a.gameObject.layer, b.gameObject.layer))
                         && Overlaps(a, b.transform.position, b.radius))
                         now.Add((a, b));
                 }

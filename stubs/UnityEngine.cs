@@ -165,7 +165,9 @@ namespace UnityEngine
 
         internal static List<GameObject> Active() => objects.Where(g => g.activeInHierarchy).ToList();
 
-        public static void Load(string name) => Load(scenes.FindIndex(s => s.name == name));
+        public static void Load(string name) => Load(BuildIndex(name));
+
+        internal static int BuildIndex(string name) => scenes.FindIndex(s => s.name == name);
 
         // Drops every object but those kept by DontDestroyOnLoad, then builds the scene and wakes
         // it, so that a click never comes before its scripts have started.
@@ -278,7 +280,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(Engine.scenes[buildIndex].name, buildIndex);
 
-        public static void LoadScene(string name) => Engine.toLoad = Engine.scenes.FindIndex(s => s.name == name);
+        public static void LoadScene(string name) => Engine.toLoad = Engine.BuildIndex(name);
 
         public static void LoadScene(int buildIndex) => Engine.toLoad = buildIndex;
     }
