@@ -134,17 +134,17 @@ public class Vento : MonoBehaviour
             forza = 0;
         }
 
-        var targetVolume = evento && forza > 0; 
+        var ventoSoffia = evento && forza > 0; 
         // Volume rises slowly (2 s time scale) while wind blows and falls faster (0.5 s) once
         // force is zero or no event is running.
-        audioVento.volume = Mathf.Lerp(audioVento.volume, targetVolume ? audioOriginalVolume : 0, Time.deltaTime / (targetVolume ? 2 : 0.5f));
+        audioVento.volume = Mathf.Lerp(audioVento.volume, ventoSoffia ? audioOriginalVolume : 0, Time.deltaTime / (ventoSoffia ? 2 : 0.5f));
 
         if (evento && eventoStarted + eventoDurata <= Time.time)
         {
             evento = false;
             eventoStarted = 0;
 
-            Debug.Log($"[VENTO] Vento finito");
+            Debug.Log("[VENTO] Vento finito");
         }
 
     }
@@ -152,7 +152,7 @@ public class Vento : MonoBehaviour
     public void AvviaEvento(float forza, float durata)
     {
         // A random direction is picked for each test event.
-        angolo = UnityEngine.Random.Range(0, 359.9f);
+        angolo = Random.Range(0, 359.9f);
         AvviaEvento(forza, durata, angolo);
     }
 
@@ -182,7 +182,7 @@ public class Vento : MonoBehaviour
     public bool IsEventoInCorso()
     {
         // The event is reported as running only after the arrival delay has passed.
-        return evento && evento && eventoStarted <= Time.time;
+        return evento && eventoStarted <= Time.time;
     }
 
     public float getEventoForza()
