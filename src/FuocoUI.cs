@@ -14,7 +14,7 @@ public class FuocoUI : MonoBehaviour
     void Awake()
     {
         barra = transform.Find("Barra");
-        barraColore = barra != null ? barra.transform.Find("Colore") : null;
+        barraColore = barra != null ? barra.Find("Colore") : null;
         warning = transform.Find("Warning");
         if (warning != null)
             warning.gameObject.SetActive(showWarning);
@@ -36,11 +36,11 @@ public class FuocoUI : MonoBehaviour
     {
         if (barraColore != null)
         {
-            Vector3 barraColoreTransform = barraColore.transform.localScale;
+            Vector3 barraColoreScale = barraColore.localScale;
             // 37 is the full-bar x scale. Health 50 gives 18.5, and values outside 0..100 pin to
             // the ends.
-            barraColoreTransform.x = 37 * Mathf.Clamp(vita / 100f, 0f, 1f);
-            barraColore.transform.localScale = barraColoreTransform;
+            barraColoreScale.x = 37 * Mathf.Clamp(vita / 100f, 0f, 1f);
+            barraColore.localScale = barraColoreScale;
         }
     }
 
