@@ -14,7 +14,7 @@ using Object = UnityEngine.Object;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of JOBS.md, then the rules they rest on, each on the start's own scenes.
+/// One test for each thing the game does, then the rules they rest on, each on the start's own scenes.
 /// </summary>
 public class GiocoTest
 {
